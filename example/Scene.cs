@@ -18,7 +18,7 @@ public static class Scene
     public static void Build()
     {
         GameObject managers = Node("Managers", null, false);
-        SaveManager save = managers.AddComponent<SaveManager>();
+        managers.AddComponent<SaveManager>();
         GameManager game = managers.AddComponent<GameManager>();
         UIManager ui = managers.AddComponent<UIManager>();
         GameSoundManger sound = managers.AddComponent<GameSoundManger>();
@@ -138,7 +138,7 @@ public static class Scene
     {
         string[] words = line.Trim().Split(' ', 2);
         string arg = words.Length > 1 ? words[1] : "";
-        GameObject target = GameObject.Find(arg);
+        GameObject target = words[0] is "click" or "tap" ? GameObject.Find(arg) : null;
         try
         {
             switch (words[0])
