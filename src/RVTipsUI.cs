@@ -43,7 +43,7 @@
 
     public void ShowShopAction()
     {
-        fs_isExitMask();
+        ToggleMaskOnTipLayer();
         UIManager.Instance.CloseRVTipsUI(false);
         UIManager.Instance.ShowShop(null);
         GameSoundManger.Instance.playSound("按钮音效");
@@ -71,7 +71,7 @@
         // Does nothing when no video is loaded, so waitingRVR stays false.
         if (AdsManager.Instance.IsRewardVideoLoaded() == true)
         {
-            fs_isExitMask();
+            ToggleMaskOnTipLayer();
             waitingRVR = true;
             AdsManager.Instance.ShowRewardVideo();
             StatServer.Instance.AdVideo(5);
@@ -83,21 +83,21 @@
 
     public void CloseAction()
      {
-        fs_isExitMask();
+        ToggleMaskOnTipLayer();
         UIManager.Instance.CloseRVTipsUI(false);
          GameSoundManger.Instance.playSound("关闭音效");
      }
     /// <summary>
-    /// The mask is toggled through SkinPickUI.fs_OpenBaffer only when this popup sits directly
+    /// The mask is toggled through SkinPickUI.ToggleMask only when this popup sits directly
     /// under TipLayer.
     /// </summary>
-    private void fs_isExitMask()
+    private void ToggleMaskOnTipLayer()
     {
         // 弹出面板
         if (transform.parent.name.Equals("TipLayer"))
         {
             Debug.Log("出来" + transform.parent.gameObject.name);
-            SkinPickUI.fs_OpenBaffer(transform.parent.gameObject);
+            SkinPickUI.ToggleMask(transform.parent.gameObject);
         }
     }
 }

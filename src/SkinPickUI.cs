@@ -68,7 +68,7 @@ public class SkinPickUI : MonoBehaviour
 
                 // 进入皮肤调用购买
                 ImgObj.GetComponent<Button>().onClick.AddListener(()=>{BuyAction(info);});
-                ImgObj.GetComponent<Button>().onClick.AddListener(()=>{fs_OpenBaffer(fs_Obj,item.gameObject);});
+                ImgObj.GetComponent<Button>().onClick.AddListener(()=>{ToggleMask(fs_Obj,item.gameObject);});
 			}
 		}
 
@@ -102,37 +102,37 @@ public class SkinPickUI : MonoBehaviour
     }
     
     /// <summary>
-    /// Toggles the first child of fs_obj, which is the mask. When fs_True is given, it returns
+    /// Toggles the first child of tipLayer, which is the mask. When skinItem is given, it returns
     /// early if that item's Button is inactive, meaning the skin is owned or has no price.
     /// </summary>
-    public static void fs_OpenBaffer(GameObject fs_obj, GameObject fs_True = null)
+    public static void ToggleMask(GameObject tipLayer, GameObject skinItem = null)
 	{
-        if (fs_True != null && fs_True.transform.Find("Button").gameObject.activeSelf == false)
+        if (skinItem != null && skinItem.transform.Find("Button").gameObject.activeSelf == false)
         {
-            Debug.Log("没必要开遮罩" + fs_True.transform.name + fs_True.activeSelf);
+            Debug.Log("没必要开遮罩" + skinItem.transform.name + skinItem.activeSelf);
             return;
         }
-        Debug.Log("遮罩已经开启" + fs_obj.transform.GetChild(0).name);
+        Debug.Log("遮罩已经开启" + tipLayer.transform.GetChild(0).name);
         // Every call adds one more listener. A click destroys every child except the first and
         // hides the mask.
-        fs_obj.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
+        tipLayer.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
         {
             // Destroy is deferred to the end of the frame, so childCount and the indexes stay
             // stable during this loop.
-            for (int i = 0; i < fs_obj.transform.childCount; i++)
+            for (int i = 0; i < tipLayer.transform.childCount; i++)
             {
                 if (i != 0)
-                    Destroy(fs_obj.transform.GetChild(i).gameObject);
+                    Destroy(tipLayer.transform.GetChild(i).gameObject);
             }
-            fs_obj.transform.GetChild(0).gameObject.SetActive(false);
+            tipLayer.transform.GetChild(0).gameObject.SetActive(false);
         });
-        if (fs_obj.transform.GetChild(0).gameObject.activeSelf == true)
+        if (tipLayer.transform.GetChild(0).gameObject.activeSelf == true)
         {
-            fs_obj.transform.GetChild(0).gameObject.SetActive(false);
+            tipLayer.transform.GetChild(0).gameObject.SetActive(false);
         }
         else
         {
-            fs_obj.transform.GetChild(0).gameObject.SetActive(true);
+            tipLayer.transform.GetChild(0).gameObject.SetActive(true);
         }
     }
 
@@ -240,7 +240,7 @@ public class SkinPickUI : MonoBehaviour
                 bg.GetComponent<Image>().sprite = Resources.Load ("UI/Common/icon001", typeof(Sprite)) as Sprite;
             }
 
-            // The price button shows only for locked priced skins. Start and fs_OpenBaffer test
+            // The price button shows only for locked priced skins. Start and ToggleMask test
             // this visibility.
             if (item.price > 0 && !unlocks.Contains(string.Empty + item.skinid))
             {
