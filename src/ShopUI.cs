@@ -79,11 +79,11 @@ public class ShopUI : MonoBehaviour
         mScoreSequence.SetAutoKill(false);
     }
 
-    public void button_ShowGray (bool fs_IsRewardVideoLoaded)
+    public void button_ShowGray (bool isRewardVideoLoaded)
     {
-        rvBtn.interactable = fs_IsRewardVideoLoaded;
+        rvBtn.interactable = isRewardVideoLoaded;
 
-        if (fs_IsRewardVideoLoaded == true)
+        if (isRewardVideoLoaded == true)
         {
             rvBtn.gameObject.GetComponent<Image>().sprite = Resources.Load("UI/Common/btn_normal", typeof(Sprite)) as Sprite;
         }

@@ -54,21 +54,21 @@ public class SkinPickUI : MonoBehaviour
             ShowSkinID(item,info.skinid);
 
             GameObject btnObj = item.transform.Find("Button").gameObject;
-			GameObject ImgObj = item.transform.Find("Image").gameObject;
+			GameObject imgObj = item.transform.Find("Image").gameObject;
 
-			ImgObj.GetComponent<Image>().sprite = Resources.Load ("UI/Skin/" + info.skinid, typeof(Sprite)) as Sprite;
+			imgObj.GetComponent<Image>().sprite = Resources.Load ("UI/Skin/" + info.skinid, typeof(Sprite)) as Sprite;
 
 			btnObj.GetComponent<Button>().onClick.AddListener(()=>{BuyAction(info);});
-            ImgObj.GetComponent<Button>().onClick.AddListener(()=>{UseAction(info);});
+            imgObj.GetComponent<Button>().onClick.AddListener(()=>{UseAction(info);});
 
 			// UpdateSelected runs only after this loop, so this reads the Button state the item
 			// had before Start.
 			if (btnObj.activeSelf == true) {
-                ImgObj.GetComponent<Button>().interactable = true;
+                imgObj.GetComponent<Button>().interactable = true;
 
                 // 进入皮肤调用购买
-                ImgObj.GetComponent<Button>().onClick.AddListener(()=>{BuyAction(info);});
-                ImgObj.GetComponent<Button>().onClick.AddListener(()=>{ToggleMask(fs_Obj,item.gameObject);});
+                imgObj.GetComponent<Button>().onClick.AddListener(()=>{BuyAction(info);});
+                imgObj.GetComponent<Button>().onClick.AddListener(()=>{ToggleMask(fs_Obj,item.gameObject);});
 			}
 		}
 
@@ -85,14 +85,13 @@ public class SkinPickUI : MonoBehaviour
     /// Adds a hidden id label from Prefab/UI/itemID. The lookup by its clone name keeps a second
     /// call from adding another copy.
     /// </summary>
-    public  void ShowSkinID(Transform fs_SkinTransform,int skid)
+    public  void ShowSkinID(Transform skinTransform,int skinid)
     {
-        GameObject itemIDObj = null;
-        if (!fs_SkinTransform.Find("itemID(Clone)"))
+        if (!skinTransform.Find("itemID(Clone)"))
         {
-            itemIDObj = Instantiate(Resources.Load("Prefab/UI/itemID", typeof(GameObject)) as GameObject);
-            itemIDObj.transform.SetParent(fs_SkinTransform);
-            itemIDObj.GetComponent<Text>().text = skid + string.Empty;
+            GameObject itemIDObj = Instantiate(Resources.Load("Prefab/UI/itemID", typeof(GameObject)) as GameObject);
+            itemIDObj.transform.SetParent(skinTransform);
+            itemIDObj.GetComponent<Text>().text = skinid + string.Empty;
             itemIDObj.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
             itemIDObj.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
             itemIDObj.GetComponent<Text>().raycastTarget = false;
