@@ -58,7 +58,7 @@ public class ShopUI : MonoBehaviour
             IAPItem info = infos[i];
             item.transform.Find("Bg/Image").GetComponent<Image>().sprite = Resources.Load ("UI/Wating/img_coin" + info.icon, typeof(Sprite)) as Sprite;
             // The tag badge shows only when info.tags is non-empty.
-            item.transform.Find("Bg/Extra").gameObject.SetActive(string.IsNullOrEmpty(info.tags) ? false : true);
+            item.transform.Find("Bg/Extra").gameObject.SetActive(!string.IsNullOrEmpty(info.tags));
             item.transform.Find("Bg/Extra/Text").GetComponent<Text>().text = string.Format(LanguageConfig.getKey("43"), info.tags);
             item.transform.Find("Bg/Icon/Text").GetComponent<Text>().text = info.coins.ToString();
             item.transform.Find("BuyBtn/Text").GetComponent<Text>().text = "$" + info.cost;
@@ -111,7 +111,7 @@ public class ShopUI : MonoBehaviour
             mScoreSequence.Kill();
             // Each change of the saved total appends a 0.4 s count from the last shown value to
             // the new one, floored to whole numbers, e.g. 150 up to 350.
-            mScoreSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },(float)lastCoins, (float)SaveManager.Instance.coinNumber,0.4f ));
+            mScoreSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },lastCoins, SaveManager.Instance.coinNumber,0.4f ));
             lastCoins = SaveManager.Instance.coinNumber;
         }
 

@@ -139,7 +139,7 @@ public class SkinPickUI : MonoBehaviour
         if(lastCoins != SaveManager.Instance.coinNumber){
 
             mScoreSequence.Kill();
-            mScoreSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },(float)lastCoins, (float)SaveManager.Instance.coinNumber,0.4f ));
+            mScoreSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },lastCoins, SaveManager.Instance.coinNumber,0.4f ));
             lastCoins = SaveManager.Instance.coinNumber;
         }
     }
@@ -197,7 +197,7 @@ public class SkinPickUI : MonoBehaviour
         if (item.skinid == SaveManager.Instance.playerSkin)
         {
             return; // selected
-        };
+        }
 
         DoUseCarModel(item);
         GameSoundManger.Instance.playSound("按钮音效");
