@@ -48,7 +48,7 @@
  	{
  		bool b = !SaveManager.Instance.disableShake;
          SaveManager.Instance.SaveShake(b);
- 		UpdateShakeImage();
+ 		UpdateToggleImages();
  		GameSoundManger.Instance.playSound("按钮音效");
  	}
  
@@ -57,9 +57,7 @@
  	{
  		// Volume toggles between exactly 0 and 1, and any nonzero value flips to 0.
  		GameSoundManger.Instance.musicVol = GameSoundManger.Instance.musicVol == 0 ? 1 : 0;
- 		// UpdateShakeImage refreshes all three toggle sprites, so it covers the music and sound
- 		// icons too.
- 		UpdateShakeImage();
+ 		UpdateToggleImages();
  		GameSoundManger.Instance.playSound("按钮音效");
  	}
  
@@ -67,7 +65,7 @@
  	public void ChangeSoundAction()
  	{
  		GameSoundManger.Instance.soundsVol = GameSoundManger.Instance.soundsVol == 0 ? 1 : 0;
- 		UpdateShakeImage();
+ 		UpdateToggleImages();
  		GameSoundManger.Instance.playSound("按钮音效");
  	}
  
@@ -87,7 +85,7 @@
  
  	void OnEnable()
  	{
- 		UpdateShakeImage();
+ 		UpdateToggleImages();
 		// The leaderboard entry is always hidden when the panel opens.
 		leaderboardGameObject.SetActive(false);
 		shakeImg.gameObject.SetActive(true);
@@ -97,7 +95,7 @@
  	/// In each sprite array, index 0 is the off state (shake disabled or volume 0) and index 1 is
  	/// the on state. Each array needs at least two entries.
  	/// </summary>
- 	void UpdateShakeImage()
+ 	void UpdateToggleImages()
  	{
  		shakeImg.sprite = shakeImages[SaveManager.Instance.disableShake ? 0 : 1];
          musicImg.sprite = musicImages[GameSoundManger.Instance.musicVol == 0 ? 0 : 1];

@@ -29,7 +29,7 @@ public class ShopUI : MonoBehaviour
 
     private Text coinText;
 
-    private Sequence mScoreSequence;
+    private Sequence mCoinSequence;
 
     private int lastCoins = 0;
 
@@ -75,8 +75,8 @@ public class ShopUI : MonoBehaviour
 
         // With AutoKill off, the sequence object survives completion, so Update can keep appending
         // to it.
-        mScoreSequence = DOTween.Sequence();
-        mScoreSequence.SetAutoKill(false);
+        mCoinSequence = DOTween.Sequence();
+        mCoinSequence.SetAutoKill(false);
     }
 
     public void button_ShowGray (bool isRewardVideoLoaded)
@@ -108,10 +108,10 @@ public class ShopUI : MonoBehaviour
     void Update(){
         if(lastCoins != SaveManager.Instance.coinNumber){
 
-            mScoreSequence.Kill();
+            mCoinSequence.Kill();
             // Each change of the saved total appends a 0.4 s count from the last shown value to
             // the new one, floored to whole numbers, e.g. 150 up to 350.
-            mScoreSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },lastCoins, SaveManager.Instance.coinNumber,0.4f ));
+            mCoinSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },lastCoins, SaveManager.Instance.coinNumber,0.4f ));
             lastCoins = SaveManager.Instance.coinNumber;
         }
 

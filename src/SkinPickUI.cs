@@ -26,7 +26,7 @@ public class SkinPickUI : MonoBehaviour
     
 
 
-    private Sequence mScoreSequence;
+    private Sequence mCoinSequence;
 
 	private int lastCoins = 0;
 	public GameObject fs_Obj;
@@ -74,8 +74,8 @@ public class SkinPickUI : MonoBehaviour
 
 		UpdateSelected();
 
-		mScoreSequence = DOTween.Sequence();
-		mScoreSequence.SetAutoKill(false);
+		mCoinSequence = DOTween.Sequence();
+		mCoinSequence.SetAutoKill(false);
 
         txt56.text = LanguageConfig.getKey("56");
         txt57.text = LanguageConfig.getKey("57");
@@ -138,8 +138,8 @@ public class SkinPickUI : MonoBehaviour
     void Update(){
         if(lastCoins != SaveManager.Instance.coinNumber){
 
-            mScoreSequence.Kill();
-            mScoreSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },lastCoins, SaveManager.Instance.coinNumber,0.4f ));
+            mCoinSequence.Kill();
+            mCoinSequence.Append( DOTween.To((float value)=>{ coinText.text = Mathf.Floor(value).ToString(); },lastCoins, SaveManager.Instance.coinNumber,0.4f ));
             lastCoins = SaveManager.Instance.coinNumber;
         }
     }
