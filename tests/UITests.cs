@@ -7,12 +7,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs, driven through the example's scene and commands; each test starts a new scene.</summary>
-public class JobTests
+/// <summary>The UI scripts, driven through the example's scene and commands; each test starts a new scene.</summary>
+public class UITests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public UITests()
     {
         Console.SetOut(log);
         Host.Reset();
