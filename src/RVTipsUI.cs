@@ -29,11 +29,11 @@
          // video was started.
          if(waitingRVR)
          {
-             // A result of 1 grants 200 coins and closes the popup. Any other result keeps
-             // polling.
+             // A result of 1 grants the configured reward coins and closes the popup. Any other
+             // result keeps polling.
              if(AdsManager.Instance.GetRewardResult() == 1)
              {
-                 SaveManager.Instance.SaveCoinNumber(SaveManager.Instance.coinNumber + 200, 2, true);
+                 SaveManager.Instance.SaveCoinNumber(SaveManager.Instance.coinNumber + ServerConfig.getData().RVRewardCoin, 2, true);
                  StatServer.Instance.AdVideoSucc(5);
                  UIManager.Instance.CloseRVTipsUI(false);
              }

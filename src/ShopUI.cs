@@ -140,8 +140,8 @@ public class ShopUI : MonoBehaviour
     }
 
     private void rvAddCoins() {
-        // Adds a fixed 200 coins to the saved total.
-        SaveManager.Instance.SaveCoinNumber(SaveManager.Instance.coinNumber + 200, 2, true);
+        // Adds the configured reward coins to the saved total.
+        SaveManager.Instance.SaveCoinNumber(SaveManager.Instance.coinNumber + ServerConfig.getData().RVRewardCoin, 2, true);
         GameSoundManger.Instance.playSound("按钮音效");
     }
 

@@ -19,6 +19,7 @@ public class UITests
         PlayerPrefs.DeleteAll();
         AdsManager.Instance = new AdsManager();
         Store.answersPaid = false;
+        ServerConfig.getData().RVRewardCoin = 300; // not the shipped 200, so a fixed amount shows
         Scene.Build();
     }
 
@@ -33,9 +34,9 @@ public class UITests
     public void RewardVideoPopupOpensWhenShortAndPaysOnce()
     {
         Run("open RewardAD", "click RewardAD/Confirm");
-        Assert.Equal(("Not enough coins", "    +200 Gold"), (Text("RVTipsUI(Clone)/Title"), Text("Watch/Text")));
+        Assert.Equal(("Not enough coins", "    +300 Gold"), (Text("RVTipsUI(Clone)/Title"), Text("Watch/Text")));
         Run("click RVTipsUI(Clone)/Watch", "wait 0.5");
-        Assert.Equal(200, Save.coinNumber);
+        Assert.Equal(300, Save.coinNumber);
         Assert.Null(Find("RVTipsUI(Clone)"));
     }
 
@@ -151,12 +152,12 @@ public class UITests
     public void ShopRewardVideoPaysOnceAndCountsUp()
     {
         Run("click GM/Skin", "click SkinPick/Coins", "click Shop/RV", "wait 0.2");
-        Assert.InRange(int.Parse(Text("Shop/Coins")), 1, 199);
+        Assert.InRange(int.Parse(Text("Shop/Coins")), 1, 299);
         Run("wait 1");
-        Assert.Equal("200", Text("Shop/Coins"));
+        Assert.Equal("300", Text("Shop/Coins"));
         AdsManager.Instance.videoEnd = 2;
         Run("click Shop/RV", "wait 0.5");
-        Assert.Equal(200, Save.coinNumber);
+        Assert.Equal(300, Save.coinNumber);
     }
 
     [Fact]
