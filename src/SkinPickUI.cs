@@ -112,8 +112,9 @@ public class SkinPickUI : MonoBehaviour
             return;
         }
         Debug.Log("遮罩已经开启" + tipLayer.transform.GetChild(0).name);
-        // Every call adds one more listener. A click destroys every child except the first and
+        // Each call replaces the listener. A click destroys every child except the first and
         // hides the mask.
+        tipLayer.transform.GetChild(0).GetComponent<Button>().onClick.RemoveAllListeners();
         tipLayer.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
         {
             // Destroy is deferred to the end of the frame, so childCount and the indexes stay

@@ -8,6 +8,8 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> calls = new List<Delegate>();
 
+        public void RemoveAllListeners() => calls.Clear();
+
         internal UnityEventBase Copy() => (UnityEventBase)MemberwiseClone();
     }
 
